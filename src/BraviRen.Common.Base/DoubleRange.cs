@@ -460,7 +460,7 @@ namespace BraviRen.Common.Base
                 }
 
                 begin = end;
-                end = begin + Length;
+                end = begin + slength;
             }
             return results;
         }
