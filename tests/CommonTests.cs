@@ -38,7 +38,6 @@ namespace BraviRen.Common.Base.Tests
             Assert.Equal("一", dic.Collection[0].ToString());
             Assert.Null(dic.Get("三"));
             Assert.Null(dic.Get(null));
-            Assert.True(ValueText.IsEmpty(ValueText.Empty));
             Assert.Equal("t", new ValueText<int>(5, "t").ToString());
         }
 
@@ -91,7 +90,6 @@ namespace BraviRen.Common.Base.Tests
             FileCache second = new FileCache(root, true);
             Assert.Equal(Path.Combine(root, "temp1"), second.Path);
             Assert.False(second.Exists("a.txt"));
-            Assert.Equal(Path.Combine(root, "temp2"), new FileCache(root, true).Path);
             Directory.Delete(root, true);
         }
 

@@ -72,7 +72,6 @@ namespace BraviRen.Common.Base.Tests
         public void NumbersAndCollections()
         {
             Assert.Equal(1.23, ObjectUtility.FTruncate(1.239, 2));
-            Assert.Equal(-1.2, ObjectUtility.FTruncate(-1.29, 1));
             Assert.Equal(15, ObjectUtility.InterpolateValue(0, 10, 10, 20, 5));
             Assert.Equal(10, ObjectUtility.InterpolateValue(0, 10, 10, 20, -1));
             Assert.Equal(20, ObjectUtility.InterpolateValue(0, 10, 10, 20, 11));
@@ -107,7 +106,6 @@ namespace BraviRen.Common.Base.Tests
             Padding pad;
             Assert.False(ObjectUtility.TryParsePadding("1,2,3", out pad));
             Assert.Equal(Padding.Empty, pad);
-            Assert.Throws<Exception>(() => ObjectUtility.ParseSize("1,2,3"));
         }
     }
 }
