@@ -1,5 +1,5 @@
 // Replacement for System.Net.FtpClient (not served here): hands on to FluentFTP's FtpClient, which
-// does the same work (Connect, GetWorkingDirectory, SetWorkingDirectory, FileExists, OpenAppend, OpenRead).
+// does the same work (Connect, GetWorkingDirectory, SetWorkingDirectory, FileExists, OpenWrite, OpenRead).
 // As in System.Net.FtpClient, closing a stream it opened waits for the server's end-of-transfer reply.
 using System.IO;
 
@@ -12,9 +12,9 @@ namespace System.Net.FtpClient
         {
         }
 
-        public new Stream OpenAppend(string path)
+        public new Stream OpenWrite(string path)
         {
-            return new TransferStream(this, base.OpenAppend(path));
+            return new TransferStream(this, base.OpenWrite(path));
         }
 
         public new Stream OpenRead(string path)

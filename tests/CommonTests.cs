@@ -53,6 +53,7 @@ namespace BraviRen.Common.Base.Tests
             Assert.Equal(-1, BraviRenVersion.Compare(BraviRenVersion.Parse("2.9.991231"), v));
             Assert.Equal(1, BraviRenVersion.Compare(BraviRenVersion.Parse("3.1.010101"), v));
             Assert.Equal(0, v.Compare(BraviRenVersion.Parse(" 2.10.240315")));
+            Assert.Equal(1, v.Compare(BraviRenVersion.Parse("2.0.240315")));
             foreach (string bad in new[] { "2.10", "2.x.240315", "0.1.240315", "2.10.241315", "2.10.24031", "2.10.24a315" })
             {
                 Assert.False(BraviRenVersion.TryParse(bad, out older), bad);
@@ -90,13 +91,15 @@ namespace BraviRen.Common.Base.Tests
             FileCache second = new FileCache(root, true);
             Assert.Equal(Path.Combine(root, "temp1"), second.Path);
             Assert.False(second.Exists("a.txt"));
+            Assert.ThrowsAny<IOException>(() => new FileCache(Path.Combine(first.Path, "a.txt"), false));
             Directory.Delete(root, true);
         }
 
         [Fact]
         public void UriPathSegmentsAreEncodedInTheNamedCodePage()
         {
-            Assert.Equal("http://host:8080/%c4%bf%c2%bc/a+b.txt/", UriEncoder.EncodeUriString("http://host:8080/目录/a b.txt", "gb2312"));
+            Assert.Equal("http://host:8080/%c4%bf%c2%bc/a%20b.txt/", UriEncoder.EncodeUriString("http://host:8080/目录/a b.txt", "gb2312"));
+            Assert.Equal("http://server/s/?q=1#f", UriEncoder.EncodeUriString("http://server/s?q=1#f", "gb2312"));
         }
     }
 }

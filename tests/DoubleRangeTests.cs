@@ -19,6 +19,7 @@ namespace BraviRen.Common.Base.Tests
             List<DoubleRange> covers = new List<DoubleRange> { new DoubleRange(7, 8), new DoubleRange(3, 5), new DoubleRange(2, 4), new DoubleRange(9, 12) };
             List<DoubleRange> gaps = DoubleRange.UntouchedRanges(new DoubleRange(0, 10), covers, Tol);
             Assert.Equal("[0,2] [5,7] [8,9]", Show(gaps));
+            Assert.Equal("[7,8] [3,5] [2,4] [9,12]", Show(covers));
             Assert.Equal("[1,3]", Show(DoubleRange.UntouchedRanges(new DoubleRange(1, 3), new List<DoubleRange> { new DoubleRange(5, 6) }, Tol)));
         }
 
@@ -76,6 +77,10 @@ namespace BraviRen.Common.Base.Tests
             Assert.False(r.IsAdjoined(new DoubleRangeObject<string>(1, 2), Tol));
             Assert.False(r.IsAdjoined(new DoubleRange(1, 2), Tol));
             Assert.True(new DoubleRangeObject<string>(0, 1).IsAdjoined(new DoubleRangeObject<string>(-1, 0), Tol));
+
+            List<DoubleRangeObject<string>> marks = new List<DoubleRangeObject<string>> { r, new DoubleRangeObject<string>(1, 2, "y"), new DoubleRangeObject<string>(2, 3, "y") };
+            DoubleRange.AdjoinRanges(marks, Tol);
+            Assert.Equal("[0,1] [1,3]", Show(marks));
         }
     }
 }

@@ -36,11 +36,13 @@ namespace BraviRen.Common.Base.Tests
                     File.WriteAllBytes(local, data);
 
                     FtpClientHelper.UploadFile(conn, "/up/data.bin", local);
+                    FtpClientHelper.UploadFile(conn, "/up/data.bin", local);
                     Assert.Equal(data, File.ReadAllBytes(Path.Combine(root, "up", "data.bin")));
                     Assert.Equal("data1.bin", FtpClientHelper.GetNextValidFileName(conn, "/up", "data.bin"));
                     Assert.Equal("other.bin", FtpClientHelper.GetNextValidFileName(conn, "/up", "other.bin"));
 
                     string back = Path.Combine(root, "back.bin");
+                    File.WriteAllBytes(back, new byte[80000]);
                     FtpClientHelper.DownloadFile(conn, "/up/data.bin", back);
                     Assert.Equal(data, File.ReadAllBytes(back));
                     using (FileStream st = File.Create(Path.Combine(root, "back2.bin")))

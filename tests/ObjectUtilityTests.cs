@@ -72,6 +72,7 @@ namespace BraviRen.Common.Base.Tests
         public void NumbersAndCollections()
         {
             Assert.Equal(1.23, ObjectUtility.FTruncate(1.239, 2));
+            Assert.Equal(1.13, ObjectUtility.FTruncate(1.13, 2));
             Assert.Equal(15, ObjectUtility.InterpolateValue(0, 10, 10, 20, 5));
             Assert.Equal(10, ObjectUtility.InterpolateValue(0, 10, 10, 20, -1));
             Assert.Equal(20, ObjectUtility.InterpolateValue(0, 10, 10, 20, 11));
@@ -80,7 +81,8 @@ namespace BraviRen.Common.Base.Tests
             ObjectUtility.UnionDictionary(target, new Dictionary<string, int> { { "a", 2 }, { "b", 3 } });
             Assert.Equal(new Dictionary<string, int> { { "a", 1 }, { "b", 3 } }, target);
 
-            Assert.True(ObjectUtility.IsSameList(new List<int> { 1, 2, 2 }, new List<int> { 2, 1, 1 }));
+            Assert.True(ObjectUtility.IsSameList(new List<int> { 1, 2, 2 }, new List<int> { 2, 1, 2 }));
+            Assert.False(ObjectUtility.IsSameList(new List<int> { 1, 2, 2 }, new List<int> { 2, 1, 1 }));
             Assert.False(ObjectUtility.IsSameList(new List<int> { 1, 2 }, new List<int> { 1, 3 }));
             Assert.False(ObjectUtility.IsSameList(new List<int> { 1 }, new List<int> { 1, 1 }));
 

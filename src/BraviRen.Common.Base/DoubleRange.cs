@@ -29,6 +29,7 @@ namespace BraviRen.Common.Base
 
         public virtual bool Adjoin(DoubleRange r, double tolerance)
         {
+            if (!IsAdjoined(r, tolerance)) return false;
             if (Math.Abs(Min - r.Max) <= tolerance)
             {
                 Min = r.Min;
@@ -307,7 +308,7 @@ namespace BraviRen.Common.Base
                 return untouches;
             }
 
-            Ranges = InRange(basObj, tolerance, Ranges);//切割，以使ranges中的区间完全被basObj包含
+            Ranges = InRange(basObj, tolerance, Ranges).ConvertAll(r => r.Clone() as Tr);//切割，以使ranges中的区间完全被basObj包含
             AscSortNoOverlap(Ranges);//排序，以使ranges有序且无重复
             if (Ranges.Count == 0)
             {

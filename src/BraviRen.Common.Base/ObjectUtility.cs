@@ -296,7 +296,7 @@ namespace BraviRen.Common.Base
             if (n >= 0)
             {
                 long m = (long)Math.Pow(10, n);
-                return (double)((long)(d * m)) / m;
+                return (double)((long)((decimal)d * m)) / m;
             }
             return d;
         }
@@ -348,7 +348,7 @@ namespace BraviRen.Common.Base
                         break;
                     }
                 }
-                if (!bHas) return false;
+                if (!bHas || list_l.FindAll(x => ltmp.Equals(x)).Count != list_r.FindAll(x => ltmp.Equals(x)).Count) return false;
             }
             foreach (T rtmp in list_r)
             {

@@ -8,7 +8,7 @@ namespace BraviRen.Common.Base
         public static string EncodeUriString(string url, string codename)
         {
             Uri Temp = new Uri(url);
-            string EncoderUrl = url.Replace(Temp.LocalPath, "/");
+            string EncoderUrl = Temp.GetLeftPart(UriPartial.Authority) + "/";
             string[] infos = Temp.LocalPath.Split(new char[] { '/' });
             foreach (string info in infos)
             {
@@ -16,10 +16,10 @@ namespace BraviRen.Common.Base
                 {
                     continue;
                 }
-                EncoderUrl += System.Web.HttpUtility.UrlEncode(info, Encoding.GetEncoding(codename));
+                EncoderUrl += System.Web.HttpUtility.UrlEncode(info, Encoding.GetEncoding(codename)).Replace("+", "%20");
                 EncoderUrl += "/";
             }
-            return EncoderUrl;
+            return EncoderUrl + url.Substring(url.Split('?', '#')[0].Length);
         }
     }
 }

@@ -98,7 +98,7 @@ namespace BraviRen.Common.Base
             }
             set
             {
-                if (value <= 0)
+                if (value < 0)
                 {
                     throw new Exception("无效的Secondary值");
                 }

@@ -39,6 +39,7 @@ namespace BraviRen.Common.Base
             catch (Exception exp)
             {
                 ObjectUtility.NOP(exp);
+                throw;
             }
         }
 

@@ -25,7 +25,7 @@ namespace BraviRen.Common.Base
 
         public static void UploadFile(System.Net.FtpClient.FtpClient conn, string ftpPath, string localFile)
         {
-            using (Stream ftpStream = conn.OpenAppend(ftpPath))
+            using (Stream ftpStream = conn.OpenWrite(ftpPath))
             {
                 using (FileStream localStream = File.OpenRead(localFile))
                 {
@@ -47,7 +47,7 @@ namespace BraviRen.Common.Base
         {
             using (Stream ftpStream = conn.OpenRead(ftpPath))
             {
-                using (FileStream localStream = File.Open(localFile, FileMode.OpenOrCreate, FileAccess.Write))
+                using (FileStream localStream = File.Open(localFile, FileMode.Create, FileAccess.Write))
                 {
                     byte[] buffer = new byte[BufferSize];
                     int readLen = 0;
