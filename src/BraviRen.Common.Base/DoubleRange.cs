@@ -347,7 +347,6 @@ namespace BraviRen.Common.Base
 
         public static void AdjoinRanges<T>(List<T> Ranges, double tolerance) where T : DoubleRange
         {
-            int countBefore = Ranges.Count;
             for (int i = 0; i < Ranges.Count; i++)
             {
                 T r = Ranges[i];
