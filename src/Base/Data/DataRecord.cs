@@ -16,9 +16,9 @@ namespace BraviRen.Common.Base
         {
             return !string.IsNullOrWhiteSpace(field);
         }
-        public static bool IsSameField(string field1, string filed2)
+        public static bool IsSameField(string field1, string field2)
         {
-            if (StringComparer.OrdinalIgnoreCase.Compare(field1.Trim(), filed2.Trim()) == 0)
+            if (StringComparer.OrdinalIgnoreCase.Compare(field1.Trim(), field2.Trim()) == 0)
             {
                 return true;
             }
