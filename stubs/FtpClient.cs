@@ -12,12 +12,12 @@ namespace System.Net.FtpClient
         {
         }
 
-        public new Stream OpenWrite(string path)
+        public Stream OpenWrite(string path)
         {
             return new TransferStream(this, base.OpenWrite(path));
         }
 
-        public new Stream OpenRead(string path)
+        public Stream OpenRead(string path)
         {
             return new TransferStream(this, base.OpenRead(path));
         }
